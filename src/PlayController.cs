@@ -58,6 +58,12 @@ private int currentBoost=1;
 		// boxes cannot be clicked again.
 		Destroy(Box1,0.75f);
 		Destroy(Box2,0.75f);
+		GameObject S1=Instantiate(smoke);
+		S1.active=true;
+		S1.transform.position=Box1.transform.position;
+		GameObject S2=Instantiate(smoke);
+		S2.active=true;
+		S2.transform.position=Box2.transform.position;
 		TourOrganiser.BoxesLeft-=2;
 		inCreaseScore(Box2,ScoreForMatch);
 		audiomanager.boxopens();
