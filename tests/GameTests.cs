@@ -118,7 +118,8 @@ public class GameTests : IDisposable {
 		Assert.Contains("levelPassed", shown);
 		Assert.Contains("score: 100", shown);
 		Assert.DoesNotContain("levelPassed", Run("wait 1.1", "show"));
-		Assert.Equal(26, Boxes().Length);
+		int erased = Enumerable.Range(0, 27).Except(Boxes().Select(int.Parse)).Single();
+		Assert.True(Tour.isDestroyed[erased / 9, erased / 3 % 3, erased % 3]);
 		Assert.Equal(1, PlayerPrefs.GetInt("AD"));
 	}
 
