@@ -64,7 +64,12 @@ public class AdsController : MonoBehaviour {
         {
             idAd = adMobInterstitialID;
         }
-        // Each request replaces the previous ad object with a fresh one.
+        // Each request releases the previous ad object and replaces it with a fresh one.
+        if (interstitial != null)
+        {
+            interstitial.OnAdClosed -= HandleInterstitialClosing;
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(idAd);
         AdRequest request = new AdRequest.Builder()
             .Build();
