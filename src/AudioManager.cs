@@ -31,7 +31,7 @@ public class AudioManager : MonoBehaviour {
         {
             // Each sound gets its own copy of audioObject, which needs an AudioSource, so sounds
             // can overlap.
-            GameObject audioo = Instantiate(audioObject) as GameObject;
+            GameObject audioo = Instantiate(audioObject);
             audioo.GetComponent<AudioSource>().clip = boxCorrectChosen;
             audioo.GetComponent<AudioSource>().Play();
             // The copy is removed after 1 s, so any part of a clip past that is cut off.
@@ -39,7 +39,7 @@ public class AudioManager : MonoBehaviour {
         }
         else
         {
-            GameObject audioo = Instantiate(audioObject) as GameObject;
+            GameObject audioo = Instantiate(audioObject);
             audioo.GetComponent<AudioSource>().clip = boxWrongChosen;
             audioo.GetComponent<AudioSource>().Play();
             Destroy(audioo, 1.0f);
@@ -51,7 +51,7 @@ public class AudioManager : MonoBehaviour {
     {
         if (!SouOn) return;
 
-        GameObject audioo = Instantiate(audioObject) as GameObject;
+        GameObject audioo = Instantiate(audioObject);
         audioo.GetComponent<AudioSource>().clip = bonuss;
         audioo.GetComponent<AudioSource>().Play();
         Destroy(audioo, 1.0f);
@@ -61,7 +61,7 @@ public class AudioManager : MonoBehaviour {
     {
         if (!SouOn) return;
 
-        GameObject audioo = Instantiate(audioObject) as GameObject;
+        GameObject audioo = Instantiate(audioObject);
         audioo.GetComponent<AudioSource>().clip = levelpassed;
         audioo.GetComponent<AudioSource>().Play();
         // The level and box-open sounds get 3 s before removal.
@@ -71,7 +71,7 @@ public class AudioManager : MonoBehaviour {
     {
         if (!SouOn) return;
 
-        GameObject audioo = Instantiate(audioObject) as GameObject;
+        GameObject audioo = Instantiate(audioObject);
         audioo.GetComponent<AudioSource>().clip = boxopened;
         audioo.GetComponent<AudioSource>().Play();
         Destroy(audioo, 3.0f);
