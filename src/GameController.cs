@@ -114,8 +114,7 @@ public class GameController : MonoBehaviour {
 	string timeToText(float x) {
 		int minutes=(int)(x/60);
 		int seconds=(int)(x%60);
-		string text=string.Empty;
-		text=minutes.ToString();
+		string text=minutes.ToString();
 		if (seconds>=10)
 			text=text+" : "+seconds;
 		else
