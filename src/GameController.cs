@@ -170,35 +170,35 @@ public class GameController : MonoBehaviour {
 			size=PlayerPrefs.GetInt("size");
 		else
 			size=0;
-		List<string> Last=new List<string>();
-		bool flag=false;
+		List<string> entries=new List<string>();
+		bool nameTaken=false;
 		for (int i=0;i<size;i++)
 			{
 				string str=PlayerPrefs.GetString(i.ToString());
-				Last.Add(str);
+				entries.Add(str);
 				if(nameFromData(str)==name) 
-					flag=true;
+					nameTaken=true;
 			}
 		// A repeated name is stored as "name N", where N is one past the highest suffix found
 		// among 0..99; if none is found the suffix is 1.
-		if(flag==false) {
+		if(nameTaken==false) {
 			PlayerPrefs.SetInt("size",size+1);
 			PlayerPrefs.SetString(size.ToString(),name+"$"+score+"$"+currentDate());
 		}
 		else {
-			int last=-1;
+			int highestSuffix=-1;
 			for (int i=0;i<100;i++) {
 				string checkString=name+" "+i;
-				if(hasNameInData(checkString,Last))
-					last=i;
+				if(hasNameInData(checkString,entries))
+					highestSuffix=i;
 			}
-			if(last==-1) {
+			if(highestSuffix==-1) {
 				PlayerPrefs.SetInt("size",size+1);
 				PlayerPrefs.SetString(size.ToString(),name+" 1"+"$"+score+"$"+ currentDate());
 			}
 			else {
 			PlayerPrefs.SetInt("size",size+1);
-			PlayerPrefs.SetString(size.ToString(),name+" "+(last+1)+"$"+score+"$"+currentDate());
+			PlayerPrefs.SetString(size.ToString(),name+" "+(highestSuffix+1)+"$"+score+"$"+currentDate());
 			}
 		}
 	}
@@ -345,13 +345,13 @@ public class GameController : MonoBehaviour {
 		TimeText.text=timeToText(time);
 // The shown score moves toward the real score by a fifteenth of the gap each frame, or jumps when
 // the gap is under 1; e.g. gap 30 moves 2.
-float num=int.Parse(ScoreText.text);
-		float T=Mathf.Abs(score-num)/15;
-		if(T<1) T=Mathf.Abs(score-num);
-		if(num>score)
-			num-=T;
+float shownScore=int.Parse(ScoreText.text);
+		float step=Mathf.Abs(score-shownScore)/15;
+		if(step<1) step=Mathf.Abs(score-shownScore);
+		if(shownScore>score)
+			shownScore-=step;
 		else
-			num+=T;
-		ScoreText.text=((int)num).ToString();
+			shownScore+=step;
+		ScoreText.text=((int)shownScore).ToString();
 	}
 }
