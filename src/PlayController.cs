@@ -83,22 +83,22 @@ private int currentBoost=1;
 		
 		if(T-lastInc<BoosterMinTime) {
 			if(currentBoost==4) {
-					GameObject K=Instantiate(bonuses[currentBoost-1]);
-					K.active=true;
-					K.transform.position=box.transform.position;
+					GameObject bonus=Instantiate(bonuses[currentBoost-1]);
+					bonus.active=true;
+					bonus.transform.position=box.transform.position;
 					audiomanager.bonus();
-					K.transform.position+=(Camera.main.transform.position-K.transform.position)/3;
+					bonus.transform.position+=(Camera.main.transform.position-bonus.transform.position)/3;
 					gamecontroller.time+=10;
-					Destroy(K,1);
+					Destroy(bonus,1);
 			}
 			else {
 		currentBoost=Mathf.Min(currentBoost+1,4);
-		GameObject K=Instantiate(bonuses[currentBoost-2]);
-		K.active=true;
-		K.transform.position=box.transform.position;
+		GameObject bonus=Instantiate(bonuses[currentBoost-2]);
+		bonus.active=true;
+		bonus.transform.position=box.transform.position;
 		audiomanager.bonus();
-		K.transform.position+=(Camera.main.transform.position-K.transform.position)/3;
-		Destroy(K,1);
+		bonus.transform.position+=(Camera.main.transform.position-bonus.transform.position)/3;
+		Destroy(bonus,1);
 			}
 		}
 		else {
